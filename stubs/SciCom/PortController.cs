@@ -38,7 +38,6 @@ namespace SciCom
         /// </summary>
         public void Open(string strPortName, int nBaudRate, short nDataBits, StopBitsValue eStopBits, ParityValue eParity)
         {
-            Close();
             FileStream stream = new FileStream(strPortName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
             m_stream = stream;
             Thread thrd = new Thread(delegate () { readPort(stream); });

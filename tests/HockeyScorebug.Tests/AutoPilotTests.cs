@@ -51,9 +51,9 @@ namespace HockeyScorebug.Tests
         /// The client started offline on the test's league, whose home team has a Daktronics
         /// controller, with its window's AutoPilot box checked.
         /// </summary>
-        static FormMain startAutoPilot(string strPort)
+        static FormMain startAutoPilot(TestLeague league, string strPort)
         {
-            StartTests.MakeLeague();
+            league.AddTeams();
             Assert.True(Program.Start());
             Globals.AutoPilotPortName = strPort;
             FormMain form = new FormMain();
@@ -77,7 +77,7 @@ namespace HockeyScorebug.Tests
         {
             using (TestLeague league = new TestLeague())
             using (Scoreboard board = new Scoreboard(league.Folder))
-            using (FormMain form = startAutoPilot(board.Port))
+            using (FormMain form = startAutoPilot(league, board.Port))
             {
                 XPR xpr = (XPR)Globals.xpr;
                 Assert.True(Globals.AutoPilot);
@@ -105,7 +105,7 @@ namespace HockeyScorebug.Tests
             {
                 Globals.AutoPilotManualScores = true;
                 Globals.AutoPilotManualShotsOnGoal = true;
-                using (FormMain form = startAutoPilot(board.Port))
+                using (FormMain form = startAutoPilot(league, board.Port))
                 {
                     XPR xpr = (XPR)Globals.xpr;
                     Globals.ClockCountUp = true;
@@ -129,7 +129,7 @@ namespace HockeyScorebug.Tests
             using (TestLeague league = new TestLeague())
             {
                 FormMain form = null;
-                Assert.Equal(new[] { "AutoPilot" }, TestLeague.CloseMessageBoxes(() => form = startAutoPilot(league.Folder + "missing")));
+                Assert.Equal(new[] { "AutoPilot" }, TestLeague.CloseMessageBoxes(() => form = startAutoPilot(league, league.Folder + "missing")));
 
                 Assert.False(form.chkAutoPilot.Checked);
                 Assert.False(Globals.AutoPilot);

@@ -1,6 +1,4 @@
 using System;
-using System.Data;
-using System.IO;
 using HockeyScorebugClient;
 using MineRia;
 using Xunit;
@@ -9,42 +7,12 @@ namespace HockeyScorebug.Tests
 {
     public class StartTests
     {
-        static void addTeam(Datafeed df, string strTeam, string strCode, string strCity)
-        {
-            DataRow dr = df.Standings.NewRow();
-            dr["Division"] = "Atlantic";
-            dr["Team"] = strTeam;
-            dr["ShortName"] = strCode;
-            dr["City"] = strCity;
-            df.Standings.Rows.Add(dr);
-        }
-
-        /// <summary>
-        /// The machine-wide settings point at the test's league, whose settings name the teams and
-        /// whose standings and controllers file hold them.
-        /// </summary>
-        public static void MakeLeague()
-        {
-            Globals.WriteInitPreferences();
-            Directory.CreateDirectory(Globals.LeaguePath);
-            IniFile inf = new IniFile(Globals.LeaguePath + Globals.SettingsFile);
-            inf.WriteValue("Hockey", "Visitor Team", "Toronto Maple Leafs");
-            inf.WriteValue("Hockey", "Home Team", "Ottawa Senators");
-            File.WriteAllText(Globals.LeaguePath + "Controllers.txt", "Ottawa Senators;Daktronics\n");
-
-            Datafeed df = new GenericDatafeed(Globals.League);
-            addTeam(df, "Ottawa Senators", "OTT", "Ottawa");
-            addTeam(df, "Toronto Maple Leafs", "TOR", "Toronto");
-            string strErr = String.Empty;
-            Assert.True(df.UpdateStandings(ref strErr), strErr);
-        }
-
         [Fact]
         public void Start_OpensTheLeagueBuildsTheTeamsAndWorksOfflineWithNoServer()
         {
             using (TestLeague league = new TestLeague())
             {
-                MakeLeague();
+                league.AddTeams();
 
                 Assert.True(Program.Start());
 
@@ -87,7 +55,7 @@ namespace HockeyScorebug.Tests
         {
             using (TestLeague league = new TestLeague())
             {
-                MakeLeague();
+                league.AddTeams();
                 HockeyServer.HockeyServer server = HockeyServer.HockeyServer.Publish(Globals.IPaddress, Globals.Port);
                 try
                 {

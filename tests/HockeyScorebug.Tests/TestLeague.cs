@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -59,6 +60,36 @@ namespace HockeyScorebug.Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Globals.EmptyLeagueDbName), strEmptyDb);
             }
             Datafeed.Initialize();
+        }
+
+        static void addTeam(Datafeed df, string strTeam, string strCode, string strCity)
+        {
+            DataRow dr = df.Standings.NewRow();
+            dr["Division"] = "Atlantic";
+            dr["Team"] = strTeam;
+            dr["ShortName"] = strCode;
+            dr["City"] = strCity;
+            df.Standings.Rows.Add(dr);
+        }
+
+        /// <summary>
+        /// The machine-wide settings point at the test's league, whose settings name the teams and
+        /// whose standings and controllers file hold them.
+        /// </summary>
+        public void AddTeams()
+        {
+            Globals.WriteInitPreferences();
+            Directory.CreateDirectory(Globals.LeaguePath);
+            IniFile inf = new IniFile(Globals.LeaguePath + Globals.SettingsFile);
+            inf.WriteValue("Hockey", "Visitor Team", "Toronto Maple Leafs");
+            inf.WriteValue("Hockey", "Home Team", "Ottawa Senators");
+            File.WriteAllText(Globals.LeaguePath + "Controllers.txt", "Ottawa Senators;Daktronics\n");
+
+            Datafeed df = new GenericDatafeed(Globals.League);
+            addTeam(df, "Ottawa Senators", "OTT", "Ottawa");
+            addTeam(df, "Toronto Maple Leafs", "TOR", "Toronto");
+            string strErr = String.Empty;
+            Assert.True(df.UpdateStandings(ref strErr), strErr);
         }
 
         public static int FreePort()

@@ -8,7 +8,6 @@ namespace HockeyScorebugClient
     /// </summary>
     public interface IDatafeed
     {
-        string League { get; }
         DataTable PlayerStats { get; }
         DataTable GoalieStats { get; }
         DataTable Standings { get; }
