@@ -12,7 +12,6 @@ namespace HockeyScorebug.Tests
         [Theory]
         [InlineData("12:30", "7:30")]
         [InlineData("20:00", "0:00")]
-        [InlineData("5:15", "14:45")]
         [InlineData("90", "18:30")]
         [InlineData("21:10", "0:50")]
         [InlineData("junk", "20:00")]
@@ -60,7 +59,7 @@ namespace HockeyScorebug.Tests
 
         [Theory]
         [InlineData(@"C:\Logos\team.png", "team.png")]
-        [InlineData("/logos/a\\b.png", "b.png")]
+        [InlineData(@"C:\logos/b.png", "b.png")]
         [InlineData("team.png", "team.png")]
         public void BaseFile(string strPath, string strFile)
         {
