@@ -34,8 +34,8 @@ namespace HockeyScorebug.Tests
         }
 
         /// <summary>
-        /// OES, and OES3 with its 55 bytes. A digit flagged with 128 is one the decoder takes it
-        /// off.
+        /// OES, and OES3 with its 55 bytes. Some digits carry an extra 128, which the decoder
+        /// takes off.
         /// </summary>
         static byte[] Oes(int nLength, int nMin, int nSec, int nTenths)
         {
