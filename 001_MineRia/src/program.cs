@@ -238,8 +238,7 @@ namespace MineRia
 			}
 			try
 			{
-				// A start or end byte that does not match leaves the buffer untouched and returns
-				// false, so the same bytes are looked at again on the next call.
+				// A start or end byte that does not match returns false.
 				if (m_serialBuffer[0] == 1 && m_serialBuffer[51] == 4)
 				{
 					string tok;
@@ -342,7 +341,7 @@ namespace MineRia
 						System.Convert.ToChar(m_serialBuffer[24]).ToString();
 					// A blank minutes field means no penalty and stores 00:00. Otherwise ToInt16
 					// is used, which throws on a field that has text but is not a number. That
-					// exception goes to the catch at the end, and the frame stays in the buffer.
+					// exception goes to the catch at the end, and the frame is refused.
 					if (tok.Trim().Length > 0)
 					{
 						min = System.Convert.ToInt16(tok);
@@ -521,8 +520,7 @@ namespace MineRia
 
 					if (VerboseLog)
 						addMessage("DAK", "Done - Clearing '" + System.Text.Encoding.UTF8.GetString(m_serialBuffer.GetRange(0, 52).ToArray()) + "'");
-					// The frame is removed only after every field has been decoded. An exception
-					// earlier than this line leaves all 52 bytes in place.
+					// The frame is removed only after every field has been decoded.
 					m_serialBuffer.RemoveRange(0, 52);
 
 					return true;
@@ -534,6 +532,8 @@ namespace MineRia
 				if (VerboseLog)
 					addMessage("DAK", "Error - " + errMsg);
 			}
+			// A refused frame loses its start byte, so the next call realigns to the next one.
+			if (m_serialBuffer[0] == 1) m_serialBuffer.RemoveAt(0);
 			return false;
 		}
 		/// <summary>
@@ -834,6 +834,7 @@ namespace MineRia
 				if (VerboseLog)
 					addMessage("OES", "Error - " + errMsg);
 			}
+			if (m_serialBuffer[0] == 2) m_serialBuffer.RemoveAt(0);
 			return false;
 		}
 		/// <summary>
@@ -939,7 +940,7 @@ namespace MineRia
 					{
 						// Unlike OES, 128 is always taken off these digits. An unflagged digit
 						// therefore turns into a control character, and ToInt16 throws on it. That
-						// exception goes to the catch, and the frame stays in the buffer.
+						// exception goes to the catch, and the frame is refused.
 						tok = System.Convert.ToChar(m_serialBuffer[20] - 128).ToString();
 						min = System.Convert.ToInt16(tok);
 						tok = System.Convert.ToChar(m_serialBuffer[21] - 128).ToString() +
@@ -1116,6 +1117,7 @@ namespace MineRia
 				if (VerboseLog)
 					addMessage("OES2", "Error - " + errMsg);
 			}
+			if (m_serialBuffer[0] == 2) m_serialBuffer.RemoveAt(0);
 			return false;
 		}
 		/// <summary>
@@ -1398,6 +1400,7 @@ namespace MineRia
 				if (VerboseLog)
 					addMessage("OES3", "Error - " + errMsg);
 			}
+			if (m_serialBuffer[0] == 2) m_serialBuffer.RemoveAt(0);
 			return false;
 		}
 
@@ -1674,8 +1677,7 @@ namespace MineRia
 					}
 					if (VerboseLog)
 						addMessage("WW", "Done - Clearing '" + System.Text.Encoding.UTF8.GetString(m_serialBuffer.GetRange(0, 28).ToArray()) + "'");
-					// Removal happens only after every field has been read. A frame that throws an
-					// exception stays in the buffer.
+					// Removal happens only after every field has been read.
 					m_serialBuffer.RemoveRange(0, 28);
 					return true;
 				}
@@ -1686,6 +1688,7 @@ namespace MineRia
 				if (VerboseLog)
 					addMessage("WW", "Error - " + errMsg);
 			}
+			if (m_serialBuffer[0] == 170) m_serialBuffer.RemoveAt(0);
 			return false;
 		}
 
@@ -1963,6 +1966,7 @@ namespace MineRia
 				if (VerboseLog)
 					addMessage("WWDET", "Error - " + errMsg);
 			}
+			if (m_serialBuffer[0] == 170) m_serialBuffer.RemoveAt(0);
 			return false;
 		}
 	}

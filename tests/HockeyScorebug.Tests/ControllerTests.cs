@@ -80,6 +80,23 @@ namespace HockeyScorebug.Tests
 
             Assert.False(hc.Decode(frame));
             Assert.NotEqual(String.Empty, hc.errMsg);
+
+            Assert.True(hc.Decode(Frames.Daktronics(12, 29, 0, 4)), hc.errMsg);
+            Assert.Equal(4, hc.hscore);
+        }
+
+        [Theory]
+        [InlineData("Daktronics")]
+        [InlineData("Whiteway")]
+        public void Decode_FrameThatLostAByteGivesWayToTheNext(string strController)
+        {
+            HockeyController hc = controllerFor(strController);
+            byte[] damaged = Frames.For(strController, 12, 30, 0);
+            damaged = damaged.Take(5).Concat(damaged.Skip(6)).ToArray();
+
+            Assert.False(hc.Decode(damaged.Concat(Frames.For(strController, 12, 29, 0)).ToArray()));
+            Assert.True(hc.Decode(new byte[0]), hc.errMsg);
+            Assert.Equal(29, hc.seconds);
         }
 
         [Fact]
