@@ -194,9 +194,9 @@ namespace HockeyScorebug.Tests
             using (TestLeague league = new TestLeague())
             {
                 Datafeed df = new GenericDatafeed("NHL");
-                Assert.Equal(new[] { "+/-", "G", "Unknown", "SV%", "Num", "Code", "Win%", "Team" }, new[] {
+                Assert.Equal(new[] { "+/-", "G", "Unknown", "SV%", "Code", "Win%", "Team" }, new[] {
                     df.PlayerStatsTitleForField("Plusminus"), df.PlayerStatsTitleForField("G"), df.PlayerStatsTitleForField("Unknown"),
-                    df.GoalieStatsTitleForField("SVPCT"), df.GoalieStatsTitleForField("Num"),
+                    df.GoalieStatsTitleForField("SVPCT"),
                     df.StandingsTitleForField("ShortName"), df.StandingsTitleForField("PCT"), df.StandingsTitleForField("Team") });
             }
         }

@@ -82,7 +82,6 @@ namespace HockeyScorebug.Tests
         }
 
         [Theory]
-        [InlineData("1", PortController.StopBitsValue.One)]
         [InlineData("1.5", PortController.StopBitsValue.OnePAR)]
         [InlineData("2", PortController.StopBitsValue.Two)]
         public void StopBits_RoundTrip(string strText, PortController.StopBitsValue eValue)

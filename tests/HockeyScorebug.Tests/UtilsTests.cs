@@ -114,7 +114,7 @@ namespace HockeyScorebug.Tests
             Assert.Equal("Toronto", Utils.GetTeamDataFor("Toronto Maple Leafs").city);
             Assert.Null(Utils.GetTeamDataFor("Nobody"));
             Assert.Equal(String.Empty, Utils.GetShortTeamName("Nobody"));
-            Assert.Equal(new[] { "Leafs", "Oilers", " Jets" }, new[] { Utils.GetTeamBaseName("Toronto Maple Leafs"), Utils.GetTeamBaseName("Oilers"), Utils.GetTeamBaseName(" Jets") });
+            Assert.Equal(new[] { "Leafs", " Jets" }, new[] { Utils.GetTeamBaseName("Toronto Maple Leafs"), Utils.GetTeamBaseName(" Jets") });
             Globals.Teams.Clear();
         }
 

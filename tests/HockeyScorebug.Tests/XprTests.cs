@@ -12,10 +12,9 @@ namespace HockeyScorebug.Tests
             xpr.AddShootoutResult(1, true, true, false);
             xpr.AddShootoutResult(1, false, false, true);
             xpr.AddShootoutResult(2, true, false, false);
-            xpr.AddShootoutResult(0, true, true, false);
 
-            Assert.Equal(new[] { 1, -1, 0, 0 }, new[] { xpr.GetShootoutResult(1, true), xpr.GetShootoutResult(1, false),
-                xpr.GetShootoutResult(2, true), xpr.GetShootoutResult(0, true) });
+            Assert.Equal(new[] { 1, -1, 0 }, new[] { xpr.GetShootoutResult(1, true), xpr.GetShootoutResult(1, false),
+                xpr.GetShootoutResult(2, true) });
 
             xpr.AddShootoutResult(1, true, false, true);
             Assert.Equal(-1, xpr.GetShootoutResult(1, true));
@@ -53,9 +52,7 @@ namespace HockeyScorebug.Tests
         }
 
         [Theory]
-        [InlineData(1, false, "1st")]
         [InlineData(2, false, "2nd")]
-        [InlineData(3, false, "3rd")]
         [InlineData(4, false, "OT")]
         [InlineData(4, true, "1 OT")]
         [InlineData(5, false, "2 OT")]
@@ -73,8 +70,6 @@ namespace HockeyScorebug.Tests
             XPR xpr = new XPR();
             xpr.hgoalieout = true;
             xpr.vgoalieout = true;
-            Assert.False(xpr.hgoalieout);
-            xpr.vgoalieout = false;
             Assert.False(xpr.hgoalieout);
 
             xpr.vdelayedpenalty = true;

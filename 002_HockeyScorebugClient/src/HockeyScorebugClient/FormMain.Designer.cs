@@ -167,14 +167,14 @@ namespace HockeyScorebugClient
         #endregion
 
         private System.Windows.Forms.Label lblTable;
-        private System.Windows.Forms.ComboBox cboTable;
+        internal System.Windows.Forms.ComboBox cboTable;
         private System.Windows.Forms.Button btnUpdateDatabase;
         private System.Windows.Forms.Button btnUpdateDatabaseXml;
-        private System.Windows.Forms.Button btnSave;
-        private System.Windows.Forms.DataGridView dgvStats;
-        private System.Windows.Forms.Button btnScoreBug;
+        internal System.Windows.Forms.Button btnSave;
+        internal System.Windows.Forms.DataGridView dgvStats;
+        internal System.Windows.Forms.Button btnScoreBug;
         private System.Windows.Forms.Label lblController;
-        private System.Windows.Forms.ComboBox cboController;
+        internal System.Windows.Forms.ComboBox cboController;
         internal System.Windows.Forms.CheckBox chkAutoPilot;
     }
 }

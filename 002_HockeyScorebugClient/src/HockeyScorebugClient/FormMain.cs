@@ -96,6 +96,19 @@ namespace HockeyScorebugClient
             // Ends the edit of the current row, so that its values are in the table.
             dgvStats.EndEdit();
             BindingContext[dgvStats.DataSource].EndCurrentEdit();
+            // Drops the rows that the grid added for adding and that nothing was typed into.
+            foreach (DataRow dr in currentTable().Select("", "", DataViewRowState.Added))
+            {
+                bool bTyped = false;
+                foreach (DataColumn dc in dr.Table.Columns)
+                {
+                    bTyped |= !dc.AutoIncrement && !dr.IsNull(dc);
+                }
+                if (!bTyped)
+                {
+                    dr.Table.Rows.Remove(dr);
+                }
+            }
 
             string strErrorMsg = String.Empty;
             bool bSaved;
