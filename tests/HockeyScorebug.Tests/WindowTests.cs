@@ -36,7 +36,7 @@ namespace HockeyScorebug.Tests
                     form.dgvStats.CurrentCell = form.dgvStats.Rows[1].Cells[nCity];
                     form.dgvStats.BeginEdit(false);
                     form.dgvStats.EditingControl.Text = "Kanata";
-                    form.dgvStats.CurrentCell = form.dgvStats.Rows[2].Cells[nCity];
+                    form.dgvStats.CurrentCell = form.dgvStats.Rows[0].Cells[nCity];
                     Application.DoEvents();
 
                     form.btnSave.PerformClick();
@@ -44,6 +44,7 @@ namespace HockeyScorebug.Tests
                     DataTable dtStandings = new GenericDatafeed(Globals.League).Standings;
                     Assert.Equal(2, dtStandings.Rows.Count);
                     Assert.Single(dtStandings.Select("City = 'Kanata'"));
+                    Assert.Equal(Globals.Datafeed.Standings.Rows.Count, form.dgvStats.Rows.Count);
                 }
             }
         }

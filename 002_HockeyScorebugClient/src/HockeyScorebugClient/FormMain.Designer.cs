@@ -95,6 +95,7 @@ namespace HockeyScorebugClient
             this.dgvStats.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
+            this.dgvStats.AllowUserToAddRows = false;
             this.dgvStats.Location = new System.Drawing.Point(12, 45);
             this.dgvStats.Name = "dgvStats";
             this.dgvStats.Size = new System.Drawing.Size(760, 360);

@@ -59,12 +59,6 @@ namespace HockeyScorebugClient
         /// </summary>
         private void showTable()
         {
-            if (dgvStats.DataSource != null)
-            {
-                // Drops the row that the grid holds ready for adding, which would otherwise stay
-                // in the table as an empty one.
-                BindingContext[dgvStats.DataSource].CancelCurrentEdit();
-            }
             dgvStats.DataSource = null;
             dgvStats.DataSource = currentTable();
             foreach (DataGridViewColumn col in dgvStats.Columns)
@@ -96,19 +90,6 @@ namespace HockeyScorebugClient
             // Ends the edit of the current row, so that its values are in the table.
             dgvStats.EndEdit();
             BindingContext[dgvStats.DataSource].EndCurrentEdit();
-            // Drops the rows that the grid added for adding and that nothing was typed into.
-            foreach (DataRow dr in currentTable().Select("", "", DataViewRowState.Added))
-            {
-                bool bTyped = false;
-                foreach (DataColumn dc in dr.Table.Columns)
-                {
-                    bTyped |= !dc.AutoIncrement && !dr.IsNull(dc);
-                }
-                if (!bTyped)
-                {
-                    dr.Table.Rows.Remove(dr);
-                }
-            }
 
             string strErrorMsg = String.Empty;
             bool bSaved;
