@@ -223,11 +223,12 @@ namespace MineRia
 		{
 			if (m_serialBuffer.Count < 52) return false;
 
-			// Realigns to the next start byte. If no 1 follows index 0, IndexOf returns -1 and
-			// nothing is removed. The check at 184 then fails and the call returns false.
+			// Realigns to the next start byte. If no 1 follows index 0, no byte can start a frame
+			// and the whole buffer is removed.
 			if (m_serialBuffer[0] != 1)
 			{
 				int offset = m_serialBuffer.IndexOf(1, 1);
+				if (offset < 0) offset = m_serialBuffer.Count;
 				if (offset > 0)
 				{
 					if (VerboseLog)
@@ -547,6 +548,7 @@ namespace MineRia
 			if (m_serialBuffer[0] != 2)
 			{
 				int offset = m_serialBuffer.IndexOf(2, 1);
+				if (offset < 0) offset = m_serialBuffer.Count;
 				if (offset > 0)
 				{
 					if (VerboseLog)
@@ -849,6 +851,7 @@ namespace MineRia
 			if (m_serialBuffer[0] != 2)
 			{
 				int offset = m_serialBuffer.IndexOf(2, 1);
+				if (offset < 0) offset = m_serialBuffer.Count;
 				if (offset > 0)
 				{
 					if (VerboseLog)
@@ -1131,6 +1134,7 @@ namespace MineRia
 			if (m_serialBuffer[0] != 2)
 			{
 				int offset = m_serialBuffer.IndexOf(2, 1);
+				if (offset < 0) offset = m_serialBuffer.Count;
 				if (offset > 0)
 				{
 					if (VerboseLog)
@@ -1414,11 +1418,11 @@ namespace MineRia
 		{
 			if(m_serialBuffer.Count < 28) return false;
 
-			// Realigns to the next 170. If there is none, the buffer is kept and the header test
-			// below returns false.
+			// Realigns to the next 170. If there is none, the whole buffer is removed.
 			if(m_serialBuffer[0] != 170)
 			{
 				int offset = m_serialBuffer.IndexOf(170, 1);
+				if (offset < 0) offset = m_serialBuffer.Count;
 				if (offset > 0)
 				{
 					if (VerboseLog)
@@ -1704,6 +1708,7 @@ namespace MineRia
 			if(m_serialBuffer[0] != 170)
 			{
 				int offset = m_serialBuffer.IndexOf(170, 1);
+				if (offset < 0) offset = m_serialBuffer.Count;
 				if (offset > 0)
 				{
 					if (VerboseLog)
