@@ -90,13 +90,13 @@ namespace HockeyScorebug.Tests
                 File.WriteAllLines(Globals.PlayerStatsFN, new[] { csvHeader(players),
                     csvLine(players, "Team", "Ottawa Senators", "Name", "\"O'Neil\"", "G", "12", "Rookie", "yes", "PTG", "1.5"),
                     csvLine(players, "Team", "Ottawa Senators", "Name", "Smith", "G", "3"), "" });
-                File.WriteAllLines(Globals.GoalieStatsFN, new[] { csvHeader(goalies), csvLine(goalies, "Team", "Ottawa Senators", "Name", "Jones", "Num", "31") });
+                File.WriteAllLines(Globals.GoalieStatsFN, new[] { csvHeader(goalies), csvLine(goalies, "Team", "Kitchener Steamers", "Name", "Jones", "Num", "31") });
                 File.WriteAllLines(Globals.StandingsFN, new[] { csvHeader(standings), csvLine(standings, "Division", "Pacific Division", "Team", "Ottawa Senators", "PTS", "65") });
                 Assert.True(df.UpdateDatabase());
 
                 DataRow drPlayer = find(df.PlayerStats, "Ottawa Senators", "O'Neil");
                 Assert.Equal(new object[] { 12, true, 1.5f }, new[] { drPlayer["G"], drPlayer["Rookie"], drPlayer["PTG"] });
-                Assert.Equal(31, find(df.GoalieStats, "Ottawa Senators", "Jones")["Num"]);
+                Assert.Equal(31, find(df.GoalieStats, "Kitchener Steamers", "Jones")["Num"]);
                 Assert.Equal(65, find(df.Standings, "Pacific", "Ottawa Senators")["PTS"]);
 
                 // The second import, through the column-name map, changes the same row.

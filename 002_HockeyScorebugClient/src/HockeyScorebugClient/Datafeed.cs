@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Data.OleDb;
 using System.Data;
 using System.Windows.Forms;
@@ -857,15 +858,16 @@ namespace HockeyScorebugClient
                         strPrimaryKey = cleanFileData(astrRowData[nPrimaryKeyIndex]);
                     }
                 }
-                // Removes the first XmlTag segment from the key text. For Standings the tag is
-                // "Division/DivisionName", so "Pacific Division" becomes "Pacific". The IndexOf
-                // test ignores case but Replace matches case, so "Pacific DIVISION" is left as it
-                // is.
+                // Removes the first XmlTag segment, as a whole word, from the key text. For
+                // Standings the tag is "Division/DivisionName", so "Pacific Division" becomes
+                // "Pacific", while the player tag "team" leaves "Steamers" whole. The IndexOf
+                // test ignores case but the removal matches case, so "Pacific DIVISION" is left
+                // as it is.
                 string[] astTags = arrColInfo[0].XmlTag.Split('/');
                 int nIndex = strPrimaryKey.IndexOf(astTags[0], StringComparison.CurrentCultureIgnoreCase);
                 if (nIndex >= 0)
                 {
-                    strPrimaryKey = strPrimaryKey.Replace(astTags[0], "").Trim();
+                    strPrimaryKey = Regex.Replace(strPrimaryKey, @"\b" + Regex.Escape(astTags[0]) + @"\b", "").Trim();
                 }
 
                 string strKey = string.Empty;
@@ -1087,7 +1089,7 @@ namespace HockeyScorebugClient
                     int nIndex = strPrimaryKey.IndexOf(astTags[0], StringComparison.CurrentCultureIgnoreCase);
                     if (nIndex >= 0)
                     {
-                        strPrimaryKey = strPrimaryKey.Replace(astTags[0], "").Trim();
+                        strPrimaryKey = Regex.Replace(strPrimaryKey, @"\b" + Regex.Escape(astTags[0]) + @"\b", "").Trim();
                     }
 
                     string[] astKeyTags = arrColInfo[1].XmlTag.Split('/');
