@@ -308,7 +308,7 @@ namespace HockeyScorebugClient
             m_adapterStandings.DeleteCommand.Parameters.Add("@ID", OleDbType.Integer, 1, "ID").SourceVersion = DataRowVersion.Original;
 
             string strLeaguePath = Globals.LeaguesFolder + m_strLeague + @"\";
-            string dbFile = strLeaguePath + @"League.mdb";
+            string dbFile = strLeaguePath + Globals.LeagueDbName;
             // m_dbFile is always empty at this point, so this branch always runs in the
             // constructor.
             if (String.Compare(dbFile, m_dbFile) != 0)
@@ -323,7 +323,7 @@ namespace HockeyScorebugClient
                         {
                             Directory.CreateDirectory(strLeaguePath);
                         }
-                        File.Copy(Application.StartupPath + @"\empty_League.mdb", dbFile);
+                        File.Copy(Application.StartupPath + @"\" + Globals.EmptyLeagueDbName, dbFile);
                     }
                     catch(Exception e)
                     {
@@ -332,7 +332,7 @@ namespace HockeyScorebugClient
                     }
                 }
 
-                string dbConn = String.Format("Provider=Microsoft.Jet.OLEDB.4.0; Data Source={0};Mode=ReadWrite;Persist Security Info=false", dbFile);
+                string dbConn = String.Format(Globals.DbConnFmtString, dbFile);
                 try
                 {
                     if (m_dbConn.State == ConnectionState.Open)
@@ -1050,7 +1050,7 @@ namespace HockeyScorebugClient
                 return string.Empty;
 
             if (nStartIndex == astrElemTags.Length - 1)
-                return xelChild.Value.ToString().Trim();
+                return xelChild.Value.Trim();
 
             nStartIndex++;
             return getChildElemValue(xelChild, astrElemTags, nStartIndex);
@@ -1080,7 +1080,7 @@ namespace HockeyScorebugClient
                     if (astTags.Length > 1)
                         strPrimaryKey = getChildElemValue(xelParent, astTags, 1);
                     else
-                        strPrimaryKey = xelParent.Value.ToString().Trim();
+                        strPrimaryKey = xelParent.Value.Trim();
                         
                     if (strPrimaryKey.Length < 1) continue;
 
@@ -1098,7 +1098,7 @@ namespace HockeyScorebugClient
                         if (astKeyTags.Length > 1)
                             strKey = getChildElemValue(xelEntry, astKeyTags, 1);
                         else
-                            strKey = xelEntry.Value.ToString().Trim();
+                            strKey = xelEntry.Value.Trim();
                         
                         if (strKey.Length < 1) continue;
 
@@ -1153,7 +1153,7 @@ namespace HockeyScorebugClient
                                 if (astChildTags.Length > 1)
                                     strData = getChildElemValue(xel, astChildTags, 1);
                                 else
-                                    strData = xel.Value.ToString().Trim();
+                                    strData = xel.Value.Trim();
                             }
 
                             object colValue = getDbValueFromString(strData, arrColInfo[i].DbType);
@@ -1200,7 +1200,7 @@ namespace HockeyScorebugClient
                     if (astTags.Length > 1)
                         strPrimaryKey = getChildElemValue(xelPlayersParent, astTags, 1);
                     else
-                        strPrimaryKey = xelPlayersParent.Value.ToString().Trim();
+                        strPrimaryKey = xelPlayersParent.Value.Trim();
 
                     if (strPrimaryKey.Length < 1) continue;
 
@@ -1213,7 +1213,7 @@ namespace HockeyScorebugClient
                             if (astKeyTags.Length > 1)
                                 strKey = getChildElemValue(xelPlayerEntry, astKeyTags, 1);
                             else
-                                strKey = xelPlayerEntry.Value.ToString().Trim();
+                                strKey = xelPlayerEntry.Value.Trim();
                         }
 
                         if (strKey.Length < 1) continue;
@@ -1271,7 +1271,7 @@ namespace HockeyScorebugClient
                                 if (astChildTags.Length > 1)
                                     strData = getChildElemValue(xel, astChildTags, 1);
                                 else
-                                    strData = xel.Value.ToString().Trim();
+                                    strData = xel.Value.Trim();
                             }
 
                             object colValue = getDbValueFromString(strData, arrColInfo[i].DbType);

@@ -952,7 +952,7 @@ namespace HockeyScorebugClient
 
         public string DbName { get { return m_strDbName; } }
         public int Index { get { return m_nIndex; } }
-        public string Desription { get { return m_strDesc; } }
+        public string Description { get { return m_strDesc; } }
         public string Title { get { return m_strTitle; } }
         public System.Data.OleDb.OleDbType DbType { get { return m_eDbType; } }
         public int DbSize { get { return m_nDbSize; } }

@@ -294,7 +294,7 @@ namespace MineRia
 
             for (int nIndex = 0; nIndex < m_lstShootOuts.Count; nIndex++)
             {
-                ShootOutResult tempResult = (ShootOutResult)m_lstShootOuts[nIndex];
+                ShootOutResult tempResult = m_lstShootOuts[nIndex];
 
                 if ((tempResult.ShotNum == nShotNum) && (tempResult.IsHomeTeam == bIsHomeTeam))
                 {
@@ -331,7 +331,7 @@ namespace MineRia
 
             for (int nIndex = 0; nIndex < m_lstShootOuts.Count; nIndex++)
             {
-                ShootOutResult soResult = (ShootOutResult)m_lstShootOuts[nIndex];
+                ShootOutResult soResult = m_lstShootOuts[nIndex];
 
                 if ((soResult.ShotNum == nShotNum) && (soResult.IsHomeTeam == bIsHomeTeam))
                 {
@@ -360,7 +360,7 @@ namespace MineRia
 
                 for (int nIndex = 0; nIndex < m_lstShootOuts.Count; nIndex++)
                 {
-                    ShootOutResult soResult = (ShootOutResult)m_lstShootOuts[nIndex];
+                    ShootOutResult soResult = m_lstShootOuts[nIndex];
 
                     if (soResult.ShotNum == nShotNum)
                     {
@@ -381,7 +381,7 @@ namespace MineRia
 
                 for (int nIndex = 0; nIndex < m_lstShootOuts.Count; nIndex++)
                 {
-                    ShootOutResult soResult = (ShootOutResult)m_lstShootOuts[nIndex];
+                    ShootOutResult soResult = m_lstShootOuts[nIndex];
 
                     if (soResult.ShotNum > nMaxShotNum)
                     {
